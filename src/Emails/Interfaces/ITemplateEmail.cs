@@ -1,0 +1,7 @@
+namespace Zalrivel.Sitefinity.Utils.Headless.Emails.Interfaces
+{
+    public interface ITemplateEmail
+    {
+        void SendTemplateEmail(TemplateEmailArgs args, object model = null);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zalrivel.Sitefinity.Utils.Headless.Emails
+{
+    public class TemplateEmailArgs : EmailArgs
+    {
+        public string TemplatePath { get; set; }
+    }
+}

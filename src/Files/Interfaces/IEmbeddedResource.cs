@@ -1,0 +1,10 @@
+using System.IO;
+
+namespace Zalrivel.Sitefinity.Utils.Headless.Files.Interfaces
+{
+    public interface IEmbeddedResource
+    {
+        string GetString();
+        Stream GetStream();
+    }
+}

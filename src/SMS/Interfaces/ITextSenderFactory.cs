@@ -1,0 +1,7 @@
+namespace Zalrivel.Sitefinity.Utils.Headless.SMS.Interfaces
+{
+    public interface ITextSenderFactory
+    {
+        ITextSender CreateTextSender();
+    }
+}

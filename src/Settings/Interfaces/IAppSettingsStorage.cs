@@ -1,0 +1,7 @@
+namespace Zalrivel.Sitefinity.Utils.Headless.Settings.Interfaces
+{
+    public interface IAppSettingsStorage
+    {
+        T Get<T>(string key, T def = default(T));
+    }
+}

@@ -1,0 +1,8 @@
+namespace Zalrivel.Sitefinity.Utils.Headless.Settings.Interfaces
+{
+    public interface IUtilsAppSettings
+    {
+        string SMSProviderClassPath { get; }
+        string SMSProviderConfigJson { get; }
+    }
+}
