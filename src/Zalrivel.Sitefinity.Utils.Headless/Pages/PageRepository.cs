@@ -18,6 +18,12 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Pages
             _pageUrlHelper = pageUrlHelper;
         }
 
+        public IQueryable<PageNode> FindByUrlName(string urlName)
+        {
+            var pageManager = GetPageManager();
+            return pageManager.GetPageNodes().Where(n => n.UrlName.ToLower() == urlName.ToLower());
+        }
+
         public PageNode FindByUrl(string url)
         {
             url = url.TrimEnd('/');
