@@ -18,7 +18,7 @@ using Zalrivel.Sitefinity.Utils.Headless.SMS.Interfaces;
 
 namespace Zalrivel.Sitefinity.Utils.Headless.Tests
 {
-    public class ObjectsTests
+    public class PlainJobsTests
     {
         [Fact]
         public void DateUtils_DoesDateArithmetic()
@@ -70,7 +70,7 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Tests
         {
             var types = new LoadableTypeReader().GetTypesFromAllAssemblies();
 
-            Assert.Contains(typeof(ObjectsTests), types);
+            Assert.Contains(typeof(PlainJobsTests), types);
             Assert.Contains(typeof(StandardKernel), types);
         }
 
@@ -163,7 +163,7 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Tests
         [Fact]
         public void EmbeddedResource_ReadsTextAndStream()
         {
-            var resource = new EmbeddedResource(typeof(ObjectsTests).Assembly, "Template.cshtml");
+            var resource = new EmbeddedResource(typeof(PlainJobsTests).Assembly, "Template.cshtml");
 
             Assert.StartsWith("<p>Dear @Model.Name", resource.GetString());
             Assert.Equal(resource.GetString(), new StreamReader(resource.GetStream()).ReadToEnd());
