@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -69,16 +70,43 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Tests
             return kernel;
         }
 
+        /// <summary>The current request, in place of HttpContext.Current: under Mono, a real HttpContext hides the test's app settings.</summary>
         public static HttpContextBase Http(string url, HttpCookie cookie = null)
         {
-            var uri = new System.Uri(url);
-            var request = new HttpRequest("", uri.GetLeftPart(System.UriPartial.Path), uri.Query.TrimStart('?'));
+            var request = new Request(new System.Uri(url));
             if (cookie != null)
             {
                 request.Cookies.Add(cookie);
             }
 
-            return new HttpContextWrapper(new HttpContext(request, new HttpResponse(TextWriter.Null)));
+            return new Context(request);
+        }
+
+        private class Context : HttpContextBase
+        {
+            private readonly HttpRequestBase _request;
+
+            public Context(HttpRequestBase request)
+            {
+                _request = request;
+            }
+
+            public override HttpRequestBase Request => _request;
+        }
+
+        private class Request : HttpRequestBase
+        {
+            public Request(System.Uri url)
+            {
+                Url = url;
+                QueryString = HttpUtility.ParseQueryString(url.Query);
+            }
+
+            public override System.Uri Url { get; }
+
+            public override NameValueCollection QueryString { get; }
+
+            public override HttpCookieCollection Cookies { get; } = new HttpCookieCollection();
         }
     }
 
