@@ -21,7 +21,7 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Search
                 return "";
             }
 
-            if (dataItem.GetType().IsAssignableFrom(typeof(PageNode)))
+            if (typeof(PageNode).IsAssignableFrom(dataItem.GetType()))
             {
                 return _pageUrlHelper.GetUrlFromPageNode((PageNode)dataItem);
             }
