@@ -9,14 +9,8 @@ namespace Plivo
     {
         public PlivoApi(string authId, string authToken)
         {
-            AuthId = authId;
-            AuthToken = authToken;
             Message = new MessageInterface(authId);
         }
-
-        public string AuthId { get; }
-
-        public string AuthToken { get; }
 
         public MessageInterface Message { get; }
     }
