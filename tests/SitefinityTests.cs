@@ -195,6 +195,7 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Tests
 
             Assert.Same(Team, repository.FindByUrl("~/About/Team/"));
             Assert.Null(repository.FindByUrl("/team"));
+            Assert.Null(repository.FindByUrl("/"));
             Assert.Contains(About, repository.FindByUrlName("about"));
             Assert.Same(Team, repository.FindByOtherUrls("/old-team"));
             Assert.Same(About, repository.FindById(About.Id));
@@ -210,7 +211,6 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Tests
             var repository = Kernel.Create().Get<TagsRepository>();
 
             var taxon = repository.CreateTaxon("Blue Sky");
-            taxon.TaxonomyId = repository.GetTaxonomy().Id;
             Assert.Null(repository.GetTaxon(taxon.Id));
             repository.SaveChanges();
             Assert.Same(taxon, repository.GetTaxon(taxon.Id));

@@ -45,6 +45,7 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Taxonomy
             taxon.Title = name;
             taxon.Name = urlSafeName;
             taxon.UrlName = urlSafeName;
+            GetTaxonomy().Taxa.Add(taxon);
 
             return taxon;
         }

@@ -2,6 +2,7 @@
 // lifecycle, pages and flat taxonomies, held in memory by the managers of Data.cs.
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Telerik.Sitefinity.Data;
 using Telerik.Sitefinity.DynamicModules.Model;
@@ -262,9 +263,33 @@ namespace Telerik.Sitefinity.Taxonomies.Model
 
     public class FlatTaxonomy : ITaxonomy
     {
+        public FlatTaxonomy()
+        {
+            Taxa = new TaxonCollection(this);
+        }
+
         public Guid Id { get; set; } = Guid.NewGuid();
 
         public string Name { get; set; }
+
+        public IList<FlatTaxon> Taxa { get; }
+    }
+
+    /// <summary>A taxonomy's taxa: a taxon added here belongs to that taxonomy.</summary>
+    public class TaxonCollection : Collection<FlatTaxon>
+    {
+        private readonly ITaxonomy _taxonomy;
+
+        public TaxonCollection(ITaxonomy taxonomy)
+        {
+            _taxonomy = taxonomy;
+        }
+
+        protected override void InsertItem(int index, FlatTaxon item)
+        {
+            item.TaxonomyId = _taxonomy.Id;
+            base.InsertItem(index, item);
+        }
     }
 
     public class FlatTaxon

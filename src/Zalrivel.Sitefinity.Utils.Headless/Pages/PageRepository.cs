@@ -20,6 +20,11 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Pages
 
         public IQueryable<PageNode> FindByUrlName(string urlName)
         {
+            if (urlName == null)
+            {
+                return Enumerable.Empty<PageNode>().AsQueryable();
+            }
+
             var pageManager = GetPageManager();
             return pageManager.GetPageNodes().Where(n => n.UrlName.ToLower() == urlName.ToLower());
         }
