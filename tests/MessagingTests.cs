@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Mail;
+using System.Net.Sockets;
 using Ninject;
 using Ninject.Extensions.Factory;
 using Plivo;
@@ -33,6 +35,10 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Tests
             Assert.Equal("<p>Hello</p>", mail.Body);
             Assert.Throws<ArgumentException>(() => email.SendStringEmail(new StringEmailArgs { ToAddresses = { "ann@string.example" } }));
             Assert.Throws<InvalidOperationException>(() => email.SendStringEmail(new StringEmailArgs { Body = "x" }));
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            closed.Stop();
+            Assert.Throws<SmtpException>(() => email.SendStringEmail(new StringEmailArgs { ToAddresses = { "ann@string.example" }, Body = "x", SmtpSettingsOverride = new SmtpSettings { Host = "127.0.0.1", Port = ((IPEndPoint)closed.LocalEndpoint).Port } }));
         }
 
         [Fact]

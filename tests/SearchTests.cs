@@ -53,6 +53,12 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Tests
             [SearchField("Rating")]
             public int? Rating { get; set; }
 
+            [SearchField("Pages")]
+            public int? PageCount { get; set; }
+
+            [SearchField("Rating")]
+            public string RatingText { get; set; }
+
             [SearchField("Missing")]
             public string Missing { get; set; } = "x";
         }
@@ -60,6 +66,10 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Tests
         private class NoTypesIndex : ProductsIndex
         {
             public override IList<string> ContentTypes => null;
+        }
+
+        private abstract class AbstractIndex : ProductsIndex
+        {
         }
 
         private class UnknownSiteIndex : ProductsIndex
@@ -135,6 +145,8 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Tests
             Assert.Equal(412, model.Pages);
             Assert.Equal(Kind.Book, model.Kind);
             Assert.Equal(5, model.Rating);
+            Assert.Equal(412, model.PageCount);
+            Assert.Equal("5", model.RatingText);
             Assert.Null(model.Missing);
         }
 

@@ -233,13 +233,13 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Tests
         [Fact]
         public void PathHelper_ReadsTheCurrentRequest()
         {
-            var path = Kernel.Create("https://www.site.example/about/team?a=1&b=x%20y&returnUrl=%2Fhome").Get<IPathHelper>();
+            var path = Kernel.Create("https://www.site.example/about/team?a=1&b=x%20y&returnUrl=%2Fhome&c=1&c=2").Get<IPathHelper>();
 
-            Assert.Equal("/about/team?a=1&b=x%20y&returnUrl=%2Fhome", path.GetRelativeUrl());
+            Assert.Equal("/about/team?a=1&b=x%20y&returnUrl=%2Fhome&c=1&c=2", path.GetRelativeUrl());
             Assert.Equal("https://www.site.example", path.GetProtocolAndDomain());
-            Assert.Equal("https://www.site.example/about/team?a=1&b=x%20y&returnUrl=%2Fhome", path.GetCurrentUrl());
+            Assert.Equal("https://www.site.example/about/team?a=1&b=x%20y&returnUrl=%2Fhome&c=1&c=2", path.GetCurrentUrl());
             Assert.Equal("https://www.site.example/about/team", path.GetCurrentUrlWithoutQueryString());
-            Assert.Equal("b=x+y", path.GetQueryString("A", "returnUrl"));
+            Assert.Equal("b=x+y&c=1&c=2", path.GetQueryString("A", "returnUrl"));
             Assert.Equal("https://www.site.example/home", path.ToAbsolute("~/home"));
             Assert.Equal("https://www.site.example/home", path.ToAbsolute("/home"));
             Assert.Equal("https://other.example/", path.ToAbsolute("https://other.example/"));

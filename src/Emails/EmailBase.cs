@@ -93,6 +93,11 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Emails
                 catch
                 {
                     trys++;
+                    if (trys > 3)
+                    {
+                        throw;
+                    }
+
                     continue;
                 }
 

@@ -58,10 +58,13 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Web
 
             foreach (var key in requestQuery.AllKeys.Where(x => x != null && !exclude.Contains(x, StringComparer.OrdinalIgnoreCase)))
             {
-                query[key] = requestQuery[key];
+                foreach (var value in requestQuery.GetValues(key))
+                {
+                    query.Add(key, value);
+                }
             }
 
-            return query.ToString();
+            return string.Join("&", query.AllKeys.SelectMany(key => query.GetValues(key).Select(value => HttpUtility.UrlEncode(key) + "=" + HttpUtility.UrlEncode(value))));
         }
 
         public string ToAbsolute(string url)

@@ -20,7 +20,7 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Search
             var definitionType = typeof(IIndexInstallerDefinition);
 
             var types = _typeReader.GetTypesFromAllAssemblies()
-                .Where(x => !x.IsInterface && definitionType.IsAssignableFrom(x)).ToList()
+                .Where(x => !x.IsInterface && !x.IsAbstract && definitionType.IsAssignableFrom(x)).ToList()
                 .Select(x => (IIndexInstallerDefinition)Activator.CreateInstance(x)).ToList();
             return types;
         }

@@ -81,11 +81,12 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Search
             }
             else if (value != null && propertyTypeIsNullable && !valueTypeIsNullable)
             {
-                property.SetValue(model, value);
+                var nonNullablePropertyType = Nullable.GetUnderlyingType(propertyType) ?? propertyType;
+                property.SetValue(model, nonNullablePropertyType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, nonNullablePropertyType));
             }
             else if (value != null && value.GetType() != propertyType)
             {
-                var valueOfCorrectType = Convert.ChangeType(value, propertyType);
+                var valueOfCorrectType = Convert.ChangeType(value, Nullable.GetUnderlyingType(propertyType) ?? propertyType);
                 property.SetValue(model, valueOfCorrectType);
             }
             else if (value != null && value.GetType() == propertyType)
