@@ -5,7 +5,7 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Emails
 {
     public class EmailValidator : IEmailValidator
     {
-        private const string EmailRegex = @"^[^@\s]+@[^@\s]+(\.[^@\s]{2,4})$";
+        private const string EmailRegex = @"^[^@\s]+@[^@\s]+(\.[^@\s]{2,})$";
 
         public bool GetIsValid(string email)
         {

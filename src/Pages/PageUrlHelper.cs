@@ -29,7 +29,7 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Pages
                 return null;
             }
             
-            var pathParts = fullUrl.Split('/');
+            var pathParts = fullUrl.TrimEnd('/').Split('/');
             
             return pathParts[pathParts.Length - 1];
         }
