@@ -54,17 +54,10 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Web
         public string GetQueryString(params string[] exclude)
         {
             var requestQuery = _httpContext.Request.QueryString;
-            var query = HttpUtility.ParseQueryString("");
 
-            foreach (var key in requestQuery.AllKeys.Where(x => x != null && !exclude.Contains(x, StringComparer.OrdinalIgnoreCase)))
-            {
-                foreach (var value in requestQuery.GetValues(key))
-                {
-                    query.Add(key, value);
-                }
-            }
-
-            return string.Join("&", query.AllKeys.SelectMany(key => query.GetValues(key).Select(value => HttpUtility.UrlEncode(key) + "=" + HttpUtility.UrlEncode(value))));
+            return string.Join("&", requestQuery.AllKeys
+                .Where(x => x != null && !exclude.Contains(x, StringComparer.OrdinalIgnoreCase))
+                .SelectMany(key => requestQuery.GetValues(key).Select(value => HttpUtility.UrlEncode(key) + "=" + HttpUtility.UrlEncode(value))));
         }
 
         public string ToAbsolute(string url)
