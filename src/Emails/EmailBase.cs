@@ -131,15 +131,15 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Emails
 
             foreach (var item in source)
             {
-                foreach (var item2 in item.Split(new[] { ';', ',' }))
+                foreach (var address in item.Split(new[] { ';', ',' }))
                 {
                     //Get recipients
-                    if (string.IsNullOrWhiteSpace(item2))
+                    if (string.IsNullOrWhiteSpace(address))
                     {
                         continue; //Don't waste your time
                     }
 
-                    var to = item2.Trim();
+                    var to = address.Trim();
 
                     try
                     {

@@ -21,18 +21,18 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Objects
             }
 
             var hasCountry = strippedPhone.Length > 10;
-            var hasParenpair = strippedPhone.Length >= 10;
+            var hasAreaCode = strippedPhone.Length >= 10;
             
             var firstPartStart = strippedPhone.Length - 7;
             var lastPartStart = strippedPhone.Length - 4;
             
             var formattedPhone = strippedPhone.Substring(firstPartStart, 3) + "-" + strippedPhone.Substring(lastPartStart);
             
-            if (hasParenpair)
+            if (hasAreaCode)
             {
-                var parenpairStart = strippedPhone.Length - 10;
+                var areaCodeStart = strippedPhone.Length - 10;
                 
-                formattedPhone = "(" + strippedPhone.Substring(parenpairStart, 3) + ") " + formattedPhone;
+                formattedPhone = "(" + strippedPhone.Substring(areaCodeStart, 3) + ") " + formattedPhone;
                 
                 if (hasCountry && !stripCountry)
                 {

@@ -78,14 +78,14 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Search
 
         private bool SetAdditionalFields(PublishingPoint publishingPoint, IIndexInstallerDefinition definition)
         {
-            var beChangeSearchIndex =
+            var searchIndexPipeSettings =
                 publishingPoint.PipeSettings.FirstOrDefault(x =>
                     x.UIName == "SearchIndexPipe") as SearchIndexPipeSettings;
             var newFields =
                 (definition.AdditionalFields ?? new List<AdditionalField>()).ToList();
 
             var newFieldsJson = _jsonProvider.Encode(newFields);
-            if (!beChangeSearchIndex.AdditionalData.TryGetValue("SearchIndexAdditionalFields", out var oldFields))
+            if (!searchIndexPipeSettings.AdditionalData.TryGetValue("SearchIndexAdditionalFields", out var oldFields))
             {
                 return false;
             }
@@ -93,7 +93,7 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Search
             var fieldsSet = newFieldsJson != oldFields;
             if (fieldsSet)
             {
-                beChangeSearchIndex.AdditionalData["SearchIndexAdditionalFields"] = newFieldsJson;
+                searchIndexPipeSettings.AdditionalData["SearchIndexAdditionalFields"] = newFieldsJson;
             }
 
             return fieldsSet;
