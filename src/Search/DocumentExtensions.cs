@@ -40,9 +40,7 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Search
                 return null;
             }
             
-            var success = DateTime.TryParse(str, out var dateTime);
-
-            if (success == false)
+            if (!DateTime.TryParse(str, out var dateTime))
             {
                 return null;
             }

@@ -19,10 +19,9 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Search
         {
             var definitionType = typeof(IIndexInstallerDefinition);
 
-            var types = _typeReader.GetTypesFromAllAssemblies()
-                .Where(x => !x.IsInterface && !x.IsAbstract && definitionType.IsAssignableFrom(x)).ToList()
+            return _typeReader.GetTypesFromAllAssemblies()
+                .Where(x => !x.IsInterface && !x.IsAbstract && definitionType.IsAssignableFrom(x))
                 .Select(x => (IIndexInstallerDefinition)Activator.CreateInstance(x)).ToList();
-            return types;
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Search
             document = document ?? throw new ArgumentNullException(nameof(document));
 
             //foreach property in T where property has attribute SearchField
-            var properties = ((object)model).GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance);
+            var properties = model.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance);
             foreach (var property in properties)
             {
                 var attribute =

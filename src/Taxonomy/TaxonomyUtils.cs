@@ -21,8 +21,7 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Taxonomy
 
             if (taxonomy == null)
             {
-                var t = new System.Collections.Generic.List<FlatTaxon>();
-                return (IQueryable<FlatTaxon>)t.AsQueryable();
+                return new System.Collections.Generic.List<FlatTaxon>().AsQueryable();
             }
 
             return _taxonomyManager.GetTaxa<FlatTaxon>().Where(x => x.TaxonomyId == taxonomy.Id);

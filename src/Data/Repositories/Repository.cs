@@ -6,6 +6,7 @@ using System.Linq;
 using Telerik.Sitefinity.DynamicModules;
 using Zalrivel.Sitefinity.Utils.Headless.Data.Interfaces;
 using Telerik.Sitefinity.DynamicModules.Model;
+using Telerik.Sitefinity.GenericContent.Model;
 
 namespace Zalrivel.Sitefinity.Utils.Headless.Data.Repositories
 {
@@ -54,7 +55,7 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Data.Repositories
         protected DynamicContent GetMasterContent(Entity entity)
         {
             var masterContent = entity.ContentItem;
-            if ((masterContent == null) || (entity.Status != 0))
+            if ((masterContent == null) || (entity.Status != ContentLifecycleStatus.Master))
                 masterContent = _dynamicModuleUtils.GetDataItemMaster(
                     DynamicModuleManager,
                     Type,
