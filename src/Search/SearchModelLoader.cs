@@ -53,6 +53,7 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Search
             var value = document.GetValue(searchFieldName);
             
             var propertyTypeIsNullable = !propertyType.IsValueType || Nullable.GetUnderlyingType(propertyType) != null;
+            var nonNullablePropertyType = Nullable.GetUnderlyingType(propertyType) ?? propertyType;
             var valueType = value?.GetType();
             var valueTypeIsNullable = valueType != null && (!valueType.IsValueType || Nullable.GetUnderlyingType(valueType) != null);
             
@@ -75,18 +76,16 @@ namespace Zalrivel.Sitefinity.Utils.Headless.Search
             }
             else if (value != null && !propertyTypeIsNullable && valueTypeIsNullable)
             {
-                var nonNullablePropertyType = Nullable.GetUnderlyingType(propertyType) ?? propertyType;
                 var nonNullableValue = Convert.ChangeType(value, nonNullablePropertyType);
                 property.SetValue(model, nonNullableValue);
             }
             else if (value != null && propertyTypeIsNullable && !valueTypeIsNullable)
             {
-                var nonNullablePropertyType = Nullable.GetUnderlyingType(propertyType) ?? propertyType;
                 property.SetValue(model, nonNullablePropertyType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, nonNullablePropertyType));
             }
             else if (value != null && value.GetType() != propertyType)
             {
-                var valueOfCorrectType = Convert.ChangeType(value, Nullable.GetUnderlyingType(propertyType) ?? propertyType);
+                var valueOfCorrectType = Convert.ChangeType(value, nonNullablePropertyType);
                 property.SetValue(model, valueOfCorrectType);
             }
             else if (value != null && value.GetType() == propertyType)
